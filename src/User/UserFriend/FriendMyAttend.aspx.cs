@@ -1,0 +1,277 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using EvreTix.BLL;
+using EvreTix.Common;
+using EvreTix.Components;
+using EvreTix.Model;
+
+
+public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
+{
+
+         B_User ubll = new B_User();
+         B_UserFriend ufbll = new B_UserFriend();
+         protected void Page_Load(object sender, EventArgs e)
+         {
+             ubll.CheckIsLogin();
+             if (!IsPostBack)
+             {
+                 GetInit();
+             }
+         }
+
+         /// <summary>
+         /// 获得当前登陆的用户ID号
+         /// </summary>	
+           private int uid
+           {
+             get
+             {                
+                 if (System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"] != null)
+                 {
+                     return int.Parse(System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"].ToString());
+                 }
+                 else
+                 {
+                     return 0;
+                 }
+             }
+             set
+             {
+                 uid = value;
+             }
+         }
+
+         private void GetInit()
+         {                      
+             M_UserInfo mu = ubll.GetLogin();
+             HiddenUserID.Value = mu.UserID.ToString();
+             LblSiteName.Text = SiteConfig.SiteInfo.SiteName;
+
+            List<M_UserFriendGroup> list = ufbll.GetUserFriendGroupByUserID(mu.UserID, 1);
+             if (list.Count < 1)
+             {
+            M_UserFriendGroup mufgModel = new M_UserFriendGroup();
+            mufgModel.UserID = mu.UserID;
+                 mufgModel.GroupName = "黑名单";
+                 mufgModel.BlackGroup = EBlackGroupType.Ture;
+                 mufgModel.OrderID = 99;
+                 ufbll.InsertUserFriendGroup(mufgModel);
+
+                 mufgModel.UserID = mu.UserID;
+             mufgModel.GroupName = "默认分组";
+                 mufgModel.BlackGroup = EBlackGroupType.Fasle;
+             mufgModel.OrderID = 1;
+            ufbll.InsertUserFriendGroup(mufgModel);
+             GetInit();
+             }
+             else
+             {     
+             gvGroup.DataSource = list;
+                 gvGroup.DataBind();
+
+                 GetUserFriend(0, mu.UserID);
+             }
+         }
+
+         private void GetUserFriend(int gid, int userid)
+             {
+
+            List<M_UserFriendTable> list = ufbll.GetUserFriendByUserID(userid, 0, gid, 1);
+
+             int currentPage;
+ 
+             if (Request.Form["DropDownList1"] != null)
+             {
+                 currentPage = Convert.ToInt32(Request.Form["DropDownList1"]);
+             }
+             else
+             {
+                 currentPage = Convert.ToInt32(Request.QueryString["CurrentPage"]);
+             }
+
+             if (currentPage <= 0)
+                 currentPage = 1;
+
+             PagedDataSource pds = new PagedDataSource();
+             pds.DataSource = list;
+             pds.AllowPaging = true;
+
+             pds.PageSize = 12;
+             pds.CurrentPageIndex = currentPage - 1;
+             DataList1.DataSource = pds;
+             DataList1.DataBind();
+             Allnum.Text = list.Count.ToString();
+             int totlecount = pds.PageCount;
+             int nowpage = pds.CurrentPageIndex;
+             int Nextpages = currentPage - 1;
+             int Downpages = currentPage + 1;
+             int endpages = totlecount;
+             if (totlecount <= currentPage)
+             {
+                 Downpages = totlecount;
+                 Downpage.Enabled = false;
+             }
+             else
+                 Downpage.Enabled = true;
+             if (Nextpages <= 0)
+             {
+                 Nextpages = 0;
+                 Nextpage.Enabled = false;
+             }
+             else
+                 Nextpage.Enabled = true; ;
+             Toppage.Text = "<a href=?Currentpage=0>首页</a>";
+             Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
+             Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
+             Endpage.Text = "<a href=?Currentpage=" + endpages.ToString() + ">尾页</a>";
+             Nowpage.Text = currentPage.ToString();
+             PageSize.Text = totlecount.ToString();
+             pagess.Text = pds.PageSize.ToString();
+             DropDownList1.Items.Clear();
+             for (int i = 1; i <= totlecount; i++)
+             {
+                 DropDownList1.Items.Add(i.ToString());
+             }
+         }
+
+         /// <summary>
+         /// 查看列表中的数据
+         /// </summary>
+         /// <param name="sender"></param>
+         /// <param name="e"></param>
+         protected void lbtnGroup_Click(object sender, EventArgs e)
+         {
+             LinkButton btn = sender as LinkButton;
+             GridViewRow gvr = btn.Parent.Parent as GridViewRow;
+             int gid = int.Parse(gvGroup.DataKeys[gvr.RowIndex].Value.ToString());
+       ViewState["gid"] = gid;
+       GetUserFriend(gid, DataConverter.CLng(HiddenUserID.Value));
+         }
+         /// <summary>
+         /// 获得用户昵称
+         /// </summary>
+         /// <param name="id"></param>
+         /// <returns></returns>
+         protected string GetName(string id)
+         {
+           M_UserInfo uinfo= ubll.GetUserBaseByuserid(int.Parse(id));
+           return uinfo.TrueName;
+         }
+         /// <summary>
+         /// 获得用户头像
+         /// </summary>
+         /// <param name="id"></param>
+         /// <returns></returns>
+         protected string GetPic(string id)
+         {
+           M_UserInfo uinfo = ubll.GetUserBaseByuserid(int.Parse(id));
+           return uinfo.UserFace;
+         }
+
+         /// <summary>
+         /// 删除当前好友
+         /// </summary>
+         /// <param name="sender"></param>
+         /// <param name="e"></param>
+         protected void LinkButton2_Click(object sender, EventArgs e)
+         {
+             LinkButton btn = sender as LinkButton;
+             DataListItem gvr = btn.Parent as DataListItem;
+             int uid = int.Parse(DataList1.DataKeys[gvr.ItemIndex].ToString());
+             ufbll.DelUserFriend(uid);
+
+       GetUserFriend(0, DataConverter.CLng(HiddenUserID.Value));
+         }
+
+         protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
+         {
+             Response.Redirect("List.aspx?Currentpage=" + DropDownList1.Text);
+         }
+
+   protected List<M_UserFriendTable> GetAttendFriend(int gid, int userid, string name)
+   {
+     List<M_UserFriendTable> list = ufbll.GetUserFriendByUserID(userid, 0, gid, 1);
+     List<M_UserFriendTable> attendfriendlist = new List<M_UserFriendTable>();
+     foreach (M_UserFriendTable model in list)
+     {
+       if (model.UserName == name)
+       {
+         attendfriendlist.Add(model);
+       }
+     }
+     return attendfriendlist;
+   }
+
+   protected void AttendFriendBind(List<M_UserFriendTable> list)
+     {
+     int currentPage;
+     if (Request.Form["DropDownList1"] != null)
+     {
+       currentPage = Convert.ToInt32(Request.Form["DropDownList1"]);
+     }
+     else
+     {
+       currentPage = Convert.ToInt32(Request.QueryString["CurrentPage"]);
+     }
+
+     if (currentPage <= 0)
+       currentPage = 1;
+
+     PagedDataSource pds = new PagedDataSource();
+     pds.DataSource = list;
+     pds.AllowPaging = true;
+
+     pds.PageSize = 12;
+     pds.CurrentPageIndex = currentPage - 1;
+     DataList1.DataSource = pds;
+     DataList1.DataBind();
+     Allnum.Text = list.Count.ToString();
+     int totlecount = pds.PageCount;
+     int nowpage = pds.CurrentPageIndex;
+     int Nextpages = currentPage - 1;
+     int Downpages = currentPage + 1;
+     int endpages = totlecount;
+     if (totlecount <= currentPage)
+     {
+       Downpages = totlecount;
+       Downpage.Enabled = false;
+     }
+     else
+       Downpage.Enabled = true;
+     if (Nextpages <= 0)
+     {
+       Nextpages = 0;
+       Nextpage.Enabled = false;
+     }
+     else
+       Nextpage.Enabled = true; ;
+     Toppage.Text = "<a href=?Currentpage=0>首页</a>";
+     Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
+     Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
+     Endpage.Text = "<a href=?Currentpage=" + endpages.ToString() + ">尾页</a>";
+     Nowpage.Text = currentPage.ToString();
+     PageSize.Text = totlecount.ToString();
+     pagess.Text = pds.PageSize.ToString();
+     DropDownList1.Items.Clear();
+     for (int i = 1; i <= totlecount; i++)
+     {
+       DropDownList1.Items.Add(i.ToString());
+     }
+     DropDownList1.SelectedValue = currentPage.ToString();
+   }
+
+   protected void search_Click(object sender, EventArgs e)
+   {
+     int gid = ViewState["gid"] == null ? 0 : (int)ViewState["gid"];
+     List<M_UserFriendTable> list = GetAttendFriend(gid,DataConverter.CLng(HiddenUserID.Value),FriendName.Text);
+     if (list != null && list.Count > 0)
+     {
+       AttendFriendBind(list);
+     }
+   }
+}
