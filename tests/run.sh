@@ -1,0 +1,50 @@
+#!/bin/bash
+# Serves a copy of the site with start.sh, on free ports and a database of its own rows,
+# and uses the pages over HTTP as a signed-in user would. Ends with "N passed, N failed".
+root=$(cd "$(dirname "$0")/.." && pwd)
+tmp=$(mktemp -d)
+cp -r "$root/src" "$root/stubs" "$root/start.sh" "$root/nginx.conf" "$tmp/"
+db=$tmp/src/App_Data/site.db
+rm -f "$db"
+sqlite3 "$db" < "$tmp/src/App_Data/schema.sql"
+sqlite3 "$db" <<'EOF'
+INSERT INTO ZL_User VALUES (1,'me','Me Myself','/face/1.gif'), (2,'anna','Anna A','/face/2.gif'), (3,'joanne','Joanne J','/face/3.gif'), (4,'bob','Bob B','/face/4.gif');
+WITH RECURSIVE n(i) AS (SELECT 5 UNION ALL SELECT i+1 FROM n WHERE i<15) INSERT INTO ZL_User SELECT i, 'user'||i, 'True '||i, '/face/'||i||'.gif' FROM n;
+-- user 1: no groups yet, 13 friends (2..14) for the group that the first visit makes second (默认分组)
+INSERT INTO ZL_UserFriendTable (UserID, FriendID, GroupID, IsFriend) SELECT 1, UserID, 2, 1 FROM ZL_User WHERE UserID BETWEEN 2 AND 14;
+EOF
+free_port() { local p; while p=$((20000 + RANDOM % 20000)); (echo > /dev/tcp/127.0.0.1/$p) 2>/dev/null; do :; done; echo $p; }
+port=$(free_port)
+"$tmp/start.sh" "$port" "$(free_port)" > "$tmp/site.log" 2>&1 &
+pid=$!
+trap 'kill $pid; wait $pid; rm -rf "$tmp"' EXIT
+url=http://127.0.0.1:$port/User/UserFriend
+for i in $(seq 90); do [ "$(curl -s -o /dev/null -w '%{http_code}' "$url/Default.aspx")" = 302 ] && break; sleep 1; done
+
+passed=0 failed=0
+check() { if "$@"; then passed=$((passed + 1)); echo "ok   $1"; else failed=$((failed + 1)); echo "FAIL $1"; fi; }
+get() { curl -s -b "UserState=UserID=$1" "$url/$2"; }   # user, page
+has() { grep -q "$2" <<< "$1"; }
+count() { grep -c "$2" <<< "$1"; }
+sql() { sqlite3 "$db" "$1"; }
+
+redirect_when_not_signed_in() {
+    curl -s -o /dev/null -w '%{redirect_url}' "$url/Default.aspx" | grep -q '/User/Login.aspx?ReturnUrl=%2fUser%2fUserFriend%2fDefault.aspx$'
+}
+first_visit_makes_two_groups() {
+    local p=$(get 1 Default.aspx)
+    has "$p" 'LblSiteName">EvreTix<' && [ "$(grep -o '>默认分组</a>\|>黑名单</a>' <<< "$p" | tr -d '\n')" = '>默认分组</a>>黑名单</a>' ] &&
+        [ "$(sql 'SELECT GroupName, BlackGroup, OrderID FROM ZL_UserFriendGroup WHERE UserID=1 ORDER BY ID' | tr '\n' ' ')" = '黑名单|Ture|99 默认分组|Fasle|1 ' ]
+}
+friends_listed_with_names_faces_and_pages() {
+    local p=$(get 1 Default.aspx) p2=$(get 1 'Default.aspx?Currentpage=2')
+    [ "$(count "$p" "^<img src='/face/")" = 12 ] && has "$p" "^<img src='/face/2.gif'" && has "$p" '^anna$' &&
+        has "$p" 'Allnum">13<' && has "$p" 'Nowpage">1<' && has "$p" 'PageSize">2<' &&
+        [ "$(count "$p2" "^<img src='/face/")" = 1 ] && has "$p2" '^user14$' && has "$p2" 'Nowpage">2<'
+}
+
+check redirect_when_not_signed_in
+check first_visit_makes_two_groups
+check friends_listed_with_names_faces_and_pages
+echo "$passed passed, $failed failed"
+[ "$failed" = 0 ]
