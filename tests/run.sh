@@ -27,6 +27,15 @@ get() { curl -s -b "UserState=UserID=$1" "$url/$2"; }   # user, page
 has() { grep -q "$2" <<< "$1"; }
 count() { grep -c "$2" <<< "$1"; }
 sql() { sqlite3 "$db" "$1"; }
+post() {   # user, page, the page's html (for its state), then the form's name=value fields
+    local user=$1 page=$2 html=$3 f args=(); shift 3
+    for f in __VIEWSTATE __EVENTVALIDATION; do args+=(--data-urlencode "$f=$(sed -n "s/.*id=\"$f\" value=\"\([^\"]*\)\".*/\1/p" <<< "$html")"); done
+    for f; do args+=(--data-urlencode "$f"); done
+    curl -sL -b "UserState=UserID=$user" "${args[@]}" "$url/$page"
+}
+click() {   # user, page, the page's html, the text of the link to click: posts back as __doPostBack does
+    post "$1" "$2" "$3" "__EVENTTARGET=$(sed -n "s/.*__doPostBack(&#39;\([^&]*\)&#39;,&#39;&#39;)\">$4<.*/\1/p" <<< "$3" | head -1)" DropDownList1=1
+}
 
 redirect_when_not_signed_in() {
     curl -s -o /dev/null -w '%{redirect_url}' "$url/Default.aspx" | grep -q '/User/Login.aspx?ReturnUrl=%2fUser%2fUserFriend%2fDefault.aspx$'
@@ -42,9 +51,36 @@ friends_listed_with_names_faces_and_pages() {
         has "$p" 'Allnum">13<' && has "$p" 'Nowpage">1<' && has "$p" 'PageSize">2<' &&
         [ "$(count "$p2" "^<img src='/face/")" = 1 ] && has "$p2" '^user14$' && has "$p2" 'Nowpage">2<'
 }
+page_drop_down() {
+    local r=$(post 1 Default.aspx "$(get 1 Default.aspx)" __EVENTTARGET=DropDownList1 DropDownList1=2)
+    has "$r" 'Nowpage">2<' && has "$r" '^user14$'
+}
+search_by_part_of_name() {
+    local p=$(get 1 Default.aspx) r e
+    r=$(post 1 Default.aspx "$p" Button1=搜索好友 TextBox1=an DropDownList1=1)
+    e=$(post 1 Default.aspx "$p" Button1=搜索好友 TextBox1= DropDownList1=1)
+    has "$r" '^anna$' && has "$r" '^joanne$' && ! has "$r" '^bob$' && has "$r" 'Allnum">2<' && has "$e" 'Allnum">13<'
+}
+move_to_other_group() {
+    local r=$(get 1 'Default.aspx?ToGroup=1&curid=1')
+    grep -A2 '^anna$' <<< "$r" | grep -q 'red>黑名单<' && [ "$(sql 'SELECT GroupID FROM ZL_UserFriendTable WHERE ID=1')" = 1 ]
+}
+group_filter() {
+    local r=$(click 1 Default.aspx "$(get 1 Default.aspx)" 黑名单)
+    has "$r" 'Allnum">1<' && has "$r" '^anna$'
+}
+delete_friend() {
+    local r=$(click 1 Default.aspx "$(get 1 Default.aspx)" 删除)
+    ! has "$r" '^anna$' && has "$r" 'Allnum">12<' && [ "$(sql 'SELECT count(*) FROM ZL_UserFriendTable WHERE ID=1')" = 0 ]
+}
 
 check redirect_when_not_signed_in
 check first_visit_makes_two_groups
 check friends_listed_with_names_faces_and_pages
+check page_drop_down
+check search_by_part_of_name
+check move_to_other_group
+check group_filter
+check delete_friend
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

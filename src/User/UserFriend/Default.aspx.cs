@@ -21,8 +21,6 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
         ubll.CheckIsLogin();
         if (!IsPostBack)
         {
-            GetInit();
-
             if (Request.QueryString["ToGroup"] != null)
             {
                 M_UserFriendTable m_ufTable = new M_UserFriendTable();
@@ -30,6 +28,8 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
                 m_ufTable.GroupID = Convert.ToInt32(Request.QueryString["ToGroup"]);
                 ufbll.UpdateUserFriend(m_ufTable);
             }
+
+            GetInit();
 
         }
     }
