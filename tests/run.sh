@@ -10,8 +10,12 @@ sqlite3 "$db" < "$tmp/src/App_Data/schema.sql"
 sqlite3 "$db" <<'EOF'
 INSERT INTO ZL_User VALUES (1,'me','Me Myself','/face/1.gif'), (2,'anna','Anna A','/face/2.gif'), (3,'joanne','Joanne J','/face/3.gif'), (4,'bob','Bob B','/face/4.gif');
 WITH RECURSIVE n(i) AS (SELECT 5 UNION ALL SELECT i+1 FROM n WHERE i<15) INSERT INTO ZL_User SELECT i, 'user'||i, 'True '||i, '/face/'||i||'.gif' FROM n;
--- user 1: no groups yet, 13 friends (2..14) for the group that the first visit makes second (默认分组)
-INSERT INTO ZL_UserFriendTable (UserID, FriendID, GroupID, IsFriend) SELECT 1, UserID, 2, 1 FROM ZL_User WHERE UserID BETWEEN 2 AND 14;
+-- user 15: groups 1..3; user 1: none yet, 13 friends (2..14) in the second group (5, 默认分组) that its first visit makes
+INSERT INTO ZL_UserFriendTable (UserID, FriendID, GroupID, IsFriend) SELECT 1, UserID, 5, 1 FROM ZL_User WHERE UserID BETWEEN 2 AND 14;
+-- user 15 follows 2..14 (rows 14..26; 2..4 are friends too, bob in 同学) and has friend 1, not followed
+INSERT INTO ZL_UserFriendGroup VALUES (1,15,'默认分组','Fasle',1), (2,15,'同学','Fasle',2), (3,15,'黑名单','Ture',99);
+INSERT INTO ZL_UserFriendTable (UserID, FriendID, GroupID, IsFriend, IsAttention) SELECT 15, UserID, CASE UserID WHEN 4 THEN 2 ELSE 1 END, UserID < 5, 1 FROM ZL_User WHERE UserID BETWEEN 2 AND 14;
+INSERT INTO ZL_UserFriendTable (UserID, FriendID, GroupID, IsFriend) VALUES (15, 1, 1, 1);
 EOF
 free_port() { local p; while p=$((20000 + RANDOM % 20000)); (echo > /dev/tcp/127.0.0.1/$p) 2>/dev/null; do :; done; echo $p; }
 port=$(free_port)
@@ -62,8 +66,8 @@ search_by_part_of_name() {
     has "$r" '^anna$' && has "$r" '^joanne$' && ! has "$r" '^bob$' && has "$r" 'Allnum">2<' && has "$e" 'Allnum">13<'
 }
 move_to_other_group() {
-    local r=$(get 1 'Default.aspx?ToGroup=1&curid=1')
-    grep -A2 '^anna$' <<< "$r" | grep -q 'red>黑名单<' && [ "$(sql 'SELECT GroupID FROM ZL_UserFriendTable WHERE ID=1')" = 1 ]
+    local r=$(get 1 'Default.aspx?ToGroup=4&curid=1')
+    grep -A2 '^anna$' <<< "$r" | grep -q 'red>黑名单<' && [ "$(sql 'SELECT GroupID FROM ZL_UserFriendTable WHERE ID=1')" = 4 ]
 }
 group_filter() {
     local r=$(click 1 Default.aspx "$(get 1 Default.aspx)" 黑名单)
@@ -72,6 +76,29 @@ group_filter() {
 delete_friend() {
     local r=$(click 1 Default.aspx "$(get 1 Default.aspx)" 删除)
     ! has "$r" '^anna$' && has "$r" 'Allnum">12<' && [ "$(sql 'SELECT count(*) FROM ZL_UserFriendTable WHERE ID=1')" = 0 ]
+}
+followed_listed_by_true_name() {
+    local p=$(get 15 FriendMyAttend.aspx)
+    has "$p" 'LblSiteName">EvreTix<' && has "$p" '>同学</a>' && has "$p" 'Allnum">13<' && [ "$(count "$p" "^<img src='/face/")" = 12 ] &&
+        has "$p" "^<img src='/face/2.gif'" && has "$p" '^Anna A$' && ! has "$p" '^anna$'
+}
+followed_page_drop_down() {
+    local r=$(post 15 FriendMyAttend.aspx "$(get 15 FriendMyAttend.aspx)" __EVENTTARGET=DropDownList1 DropDownList1=2)
+    has "$r" 'Nowpage">2<' && [ "$(count "$r" "^<img src='/face/")" = 1 ] && has "$r" '^True 14$'
+}
+followed_group_filter() {
+    local r=$(click 15 FriendMyAttend.aspx "$(get 15 FriendMyAttend.aspx)" 同学)
+    has "$r" 'Allnum">1<' && has "$r" '^Bob B$'
+}
+followed_search_by_exact_user_name() {
+    local p=$(get 15 FriendMyAttend.aspx) r n
+    r=$(post 15 FriendMyAttend.aspx "$p" btnSearch=搜索 FriendName=joanne DropDownList1=1)
+    n=$(post 15 FriendMyAttend.aspx "$p" btnSearch=搜索 FriendName=jo DropDownList1=1)
+    has "$r" 'Allnum">1<' && has "$r" '^Joanne J$' && has "$n" 'Allnum">13<' && has "$n" '^Anna A$'
+}
+followed_delete() {
+    local r=$(click 15 FriendMyAttend.aspx "$(get 15 FriendMyAttend.aspx)" 删除)
+    ! has "$r" '^Anna A$' && has "$r" 'Allnum">12<' && [ "$(sql 'SELECT count(*) FROM ZL_UserFriendTable WHERE ID=14')" = 0 ]
 }
 
 check redirect_when_not_signed_in
@@ -82,5 +109,10 @@ check search_by_part_of_name
 check move_to_other_group
 check group_filter
 check delete_friend
+check followed_listed_by_true_name
+check followed_page_drop_down
+check followed_group_filter
+check followed_search_by_exact_user_name
+check followed_delete
 echo "$passed passed, $failed failed"
 [ "$failed" = 0 ]

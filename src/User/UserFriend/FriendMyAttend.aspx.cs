@@ -190,7 +190,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
 
          protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
          {
-             Response.Redirect("List.aspx?Currentpage=" + DropDownList1.Text);
+             Response.Redirect("?Currentpage=" + DropDownList1.Text);
          }
 
    protected List<M_UserFriendTable> GetAttendFriend(int gid, int userid, string name)
