@@ -24,6 +24,7 @@ namespace EvreTix.Common
         {
             DataTable dt = new DataTable();
             using (SqliteCommand cmd = GetCommand(sql, args))
+            using (cmd.Connection)
             using (SqliteDataAdapter adapter = new SqliteDataAdapter(cmd))
             {
                 adapter.Fill(dt);
