@@ -1,6 +1,6 @@
 <%@ Page Language="C#" %>
 <%-- Stand-in for the wider site's sign-in page (not part of this project): it signs in the user
-     whose UserID it is given, by setting the UserState cookie, and goes back to ReturnUrl. --%>
+     whose UserID it is given, by setting the UserState cookie (signed by B_User.GetSign), and goes back to ReturnUrl. --%>
 <script runat="server">
 protected void Page_Load(object sender, EventArgs e)
 {
@@ -8,6 +8,7 @@ protected void Page_Load(object sender, EventArgs e)
         return;
     HttpCookie cookie = new HttpCookie("UserState");
     cookie["UserID"] = Request["UserID"];
+    cookie["Sign"] = EvreTix.BLL.B_User.GetSign(Request["UserID"]);
     cookie.Path = "/";
     Response.Cookies.Add(cookie);
     Response.Redirect(Request["ReturnUrl"] ?? "/User/UserFriend/Default.aspx");

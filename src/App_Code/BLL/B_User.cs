@@ -1,6 +1,8 @@
 using System;
 using System.Data;
+using System.Text;
 using System.Web;
+using System.Web.Security;
 using EvreTix.Common;
 using EvreTix.Model;
 
@@ -23,12 +25,32 @@ namespace EvreTix.BLL
         }
 
         /// <summary>
-        /// 当前登录的会员，取自 Cookie UserState 的 UserID；未登录时为 null
+        /// 当前登录的会员，取自 Cookie UserState 的 UserID（须与其 Sign 相符）；未登录时为 null
         /// </summary>
         public M_UserInfo GetLogin()
         {
             HttpCookie cookie = HttpContext.Current.Request.Cookies["UserState"];
-            return cookie == null ? null : GetUserByUserID(DataConverter.CLng(cookie["UserID"]));
+            return cookie == null || !IsSigned(cookie) ? null : GetUserByUserID(DataConverter.CLng(cookie["UserID"]));
+        }
+
+        /// <summary>
+        /// 登录时写入 Cookie UserState 的 Sign：以本站密钥保护的 UserID，改写 UserID 即不再相符
+        /// </summary>
+        public static string GetSign(string userID)
+        {
+            return HttpServerUtility.UrlTokenEncode(MachineKey.Protect(Encoding.UTF8.GetBytes(userID), "UserState"));
+        }
+
+        private static bool IsSigned(HttpCookie cookie)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(MachineKey.Unprotect(HttpServerUtility.UrlTokenDecode(cookie["Sign"]), "UserState")) == cookie["UserID"];
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         /// <summary>

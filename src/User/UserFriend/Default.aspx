@@ -12,7 +12,7 @@ function SpanClick(curid, groupID) { location.href = "?ToGroup=" + groupID + "&c
 <form id="form1" runat="server">
 <h1><asp:Label ID="LblSiteName" runat="server" /> 我的好友</h1>
 <asp:GridView ID="gvGroup" runat="server" DataKeyNames="ID" AutoGenerateColumns="false" ShowHeader="false">
-<Columns><asp:TemplateField><ItemTemplate><asp:LinkButton ID="lbtnGroup" runat="server" Text='<%# Eval("GroupName") %>' OnClick="lbtnGroup_Click" /></ItemTemplate></asp:TemplateField></Columns>
+<Columns><asp:TemplateField><ItemTemplate><asp:LinkButton ID="lbtnGroup" runat="server" Text='<%# HttpUtility.HtmlEncode(Eval("GroupName")) %>' OnClick="lbtnGroup_Click" /></ItemTemplate></asp:TemplateField></Columns>
 </asp:GridView>
 <asp:DataList ID="DataList1" runat="server" DataKeyField="ID">
 <ItemTemplate>

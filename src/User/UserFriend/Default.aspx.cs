@@ -26,7 +26,8 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
                 M_UserFriendTable m_ufTable = new M_UserFriendTable();
                 m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(Request.QueryString["curid"]));
                 m_ufTable.GroupID = Convert.ToInt32(Request.QueryString["ToGroup"]);
-                ufbll.UpdateUserFriend(m_ufTable);
+                if (m_ufTable.UserID == uid)
+                    ufbll.UpdateUserFriend(m_ufTable);
             }
 
             GetInit();
@@ -212,7 +213,7 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
     {
         M_UserFriendTable m_ufTable = new M_UserFriendTable();
         m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(curid));
-        string DIvStr = "<div class=title>从<font color=red>" + m_ufTable.GroupName + "</font>移入</div>";
+        string DIvStr = "<div class=title>从<font color=red>" + HttpUtility.HtmlEncode(m_ufTable.GroupName) + "</font>移入</div>";
 
         DataTable dt = new DataTable();
         dt = ufbll.GetGroup(Convert.ToInt32(uid));
@@ -223,7 +224,7 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
             {
                 if (dt.Rows[i]["ID"].ToString() != m_ufTable.GroupID.ToString())
                 {
-                    DIvStr = DIvStr + "<div class=menuitems><span style=padding-left:20px;cursor:hand; onclick=SpanClick(" + curid + "," + dt.Rows[i]["ID"] + ")>" + dt.Rows[i]["GroupName"] + "</span></div>";
+                    DIvStr = DIvStr + "<div class=menuitems><span style=padding-left:20px;cursor:hand; onclick=SpanClick(" + curid + "," + dt.Rows[i]["ID"] + ")>" + HttpUtility.HtmlEncode(dt.Rows[i]["GroupName"].ToString()) + "</span></div>";
                 }
             }
         }

@@ -150,7 +150,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
              GridViewRow gvr = btn.Parent.Parent as GridViewRow;
              int gid = int.Parse(gvGroup.DataKeys[gvr.RowIndex].Value.ToString());
        ViewState["gid"] = gid;
-       GetUserFriend(gid, DataConverter.CLng(HiddenUserID.Value));
+       GetUserFriend(gid, uid);
          }
          /// <summary>
          /// 获得用户昵称
@@ -185,7 +185,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
              int uid = int.Parse(DataList1.DataKeys[gvr.ItemIndex].ToString());
              ufbll.DelUserFriend(uid);
 
-       GetUserFriend(0, DataConverter.CLng(HiddenUserID.Value));
+       GetUserFriend(0, this.uid);
          }
 
          protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
@@ -227,6 +227,8 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
      pds.AllowPaging = true;
 
      pds.PageSize = 12;
+     if (currentPage > pds.PageCount)
+       currentPage = pds.PageCount;
      pds.CurrentPageIndex = currentPage - 1;
      DataList1.DataSource = pds;
      DataList1.DataBind();
@@ -268,7 +270,7 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
    protected void search_Click(object sender, EventArgs e)
    {
      int gid = ViewState["gid"] == null ? 0 : (int)ViewState["gid"];
-     List<M_UserFriendTable> list = GetAttendFriend(gid,DataConverter.CLng(HiddenUserID.Value),FriendName.Text);
+     List<M_UserFriendTable> list = GetAttendFriend(gid,uid,FriendName.Text);
      if (list != null && list.Count > 0)
      {
        AttendFriendBind(list);
