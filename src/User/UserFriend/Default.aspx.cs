@@ -23,8 +23,7 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
         {
             if (Request.QueryString["ToGroup"] != null)
             {
-                M_UserFriendTable m_ufTable = new M_UserFriendTable();
-                m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(Request.QueryString["curid"]));
+                M_UserFriendTable m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(Request.QueryString["curid"]));
                 m_ufTable.GroupID = Convert.ToInt32(Request.QueryString["ToGroup"]);
                 if (m_ufTable.UserID == uid)
                     ufbll.UpdateUserFriend(m_ufTable);
@@ -44,16 +43,12 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
         {
             if (System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"] != null)
             {
-                return int.Parse(System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"].ToString());
+                return int.Parse(System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"]);
             }
             else
             {
                 return 0;
             }
-        }
-        set
-        {
-            uid = value;
         }
     }
 
@@ -115,10 +110,8 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
         DataList1.DataBind();
         Allnum.Text = list.Count.ToString();
         int totlecount = pds.PageCount;
-        int nowpage = pds.CurrentPageIndex;
         int Nextpages = currentPage - 1;
         int Downpages = currentPage + 1;
-        int endpages = totlecount;
         if (totlecount <= currentPage)
         {
             Downpages = totlecount;
@@ -132,11 +125,11 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
             Nextpage.Enabled = false;
         }
         else
-            Nextpage.Enabled = true; ;
+            Nextpage.Enabled = true;
         Toppage.Text = "<a href=?Currentpage=0>首页</a>";
         Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
         Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
-        Endpage.Text = "<a href=?Currentpage=" + endpages.ToString() + ">尾页</a>";
+        Endpage.Text = "<a href=?Currentpage=" + totlecount.ToString() + ">尾页</a>";
         Nowpage.Text = currentPage.ToString();
         PageSize.Text = totlecount.ToString();
         pagess.Text = pds.PageSize.ToString();
@@ -211,12 +204,10 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
 
     protected string ShowDivStr(string uid, string curid)
     {
-        M_UserFriendTable m_ufTable = new M_UserFriendTable();
-        m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(curid));
+        M_UserFriendTable m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(curid));
         string DIvStr = "<div class=title>从<font color=red>" + HttpUtility.HtmlEncode(m_ufTable.GroupName) + "</font>移入</div>";
 
-        DataTable dt = new DataTable();
-        dt = ufbll.GetGroup(Convert.ToInt32(uid));
+        DataTable dt = ufbll.GetGroup(Convert.ToInt32(uid));
 
         if (dt != null && dt.Rows.Count > 0)
         {

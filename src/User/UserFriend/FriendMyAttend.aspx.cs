@@ -33,16 +33,12 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
              {                
                  if (System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"] != null)
                  {
-                     return int.Parse(System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"].ToString());
+                     return int.Parse(System.Web.HttpContext.Current.Request.Cookies["UserState"]["UserID"]);
                  }
                  else
                  {
                      return 0;
                  }
-             }
-             set
-             {
-                 uid = value;
              }
          }
 
@@ -107,10 +103,8 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
              DataList1.DataBind();
              Allnum.Text = list.Count.ToString();
              int totlecount = pds.PageCount;
-             int nowpage = pds.CurrentPageIndex;
              int Nextpages = currentPage - 1;
              int Downpages = currentPage + 1;
-             int endpages = totlecount;
              if (totlecount <= currentPage)
              {
                  Downpages = totlecount;
@@ -124,11 +118,11 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
                  Nextpage.Enabled = false;
              }
              else
-                 Nextpage.Enabled = true; ;
+                 Nextpage.Enabled = true;
              Toppage.Text = "<a href=?Currentpage=0>首页</a>";
              Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
              Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
-             Endpage.Text = "<a href=?Currentpage=" + endpages.ToString() + ">尾页</a>";
+             Endpage.Text = "<a href=?Currentpage=" + totlecount.ToString() + ">尾页</a>";
              Nowpage.Text = currentPage.ToString();
              PageSize.Text = totlecount.ToString();
              pagess.Text = pds.PageSize.ToString();
@@ -234,10 +228,8 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
      DataList1.DataBind();
      Allnum.Text = list.Count.ToString();
      int totlecount = pds.PageCount;
-     int nowpage = pds.CurrentPageIndex;
      int Nextpages = currentPage - 1;
      int Downpages = currentPage + 1;
-     int endpages = totlecount;
      if (totlecount <= currentPage)
      {
        Downpages = totlecount;
@@ -251,11 +243,11 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
        Nextpage.Enabled = false;
      }
      else
-       Nextpage.Enabled = true; ;
+       Nextpage.Enabled = true;
      Toppage.Text = "<a href=?Currentpage=0>首页</a>";
      Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
      Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
-     Endpage.Text = "<a href=?Currentpage=" + endpages.ToString() + ">尾页</a>";
+     Endpage.Text = "<a href=?Currentpage=" + totlecount.ToString() + ">尾页</a>";
      Nowpage.Text = currentPage.ToString();
      PageSize.Text = totlecount.ToString();
      pagess.Text = pds.PageSize.ToString();
