@@ -109,34 +109,34 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
         DataList1.DataSource = pds;
         DataList1.DataBind();
         Allnum.Text = list.Count.ToString();
-        int totlecount = pds.PageCount;
-        int Nextpages = currentPage - 1;
-        int Downpages = currentPage + 1;
-        if (totlecount <= currentPage)
+        int pageCount = pds.PageCount;
+        int prevPage = currentPage - 1;
+        int nextPage = currentPage + 1;
+        if (pageCount <= currentPage)
         {
-            Downpages = totlecount;
+            nextPage = pageCount;
             Downpage.Enabled = false;
         }
         else
             Downpage.Enabled = true;
-        if (Nextpages <= 0)
+        if (prevPage <= 0)
         {
-            Nextpages = 0;
+            prevPage = 0;
             Nextpage.Enabled = false;
         }
         else
             Nextpage.Enabled = true;
         Toppage.Text = "<a href=?Currentpage=0>首页</a>";
-        Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
-        Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
-        Endpage.Text = "<a href=?Currentpage=" + totlecount.ToString() + ">尾页</a>";
+        Nextpage.Text = "<a href=?Currentpage=" + prevPage.ToString() + ">上一页</a>";
+        Downpage.Text = "<a href=?Currentpage=" + nextPage.ToString() + ">下一页</a>";
+        Endpage.Text = "<a href=?Currentpage=" + pageCount.ToString() + ">尾页</a>";
         Nowpage.Text = currentPage.ToString();
-        PageSize.Text = totlecount.ToString();
+        PageSize.Text = pageCount.ToString();
         pagess.Text = pds.PageSize.ToString();
 
         DropDownList1.Items.Clear();
 
-        for (int i = 1; i <= totlecount; i++)
+        for (int i = 1; i <= pageCount; i++)
         {
             DropDownList1.Items.Add(i.ToString());
         }
@@ -188,10 +188,10 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
     protected void LinkButton2_Click(object sender, EventArgs e)
     {
         LinkButton btn = sender as LinkButton;
-        DataListItem gvr = btn.Parent as DataListItem;
-        int uid = int.Parse(DataList1.DataKeys[gvr.ItemIndex].ToString());
-        ufbll.DelUserFriend(uid);
-        List<M_UserFriendTable> listfriend = ufbll.GetUserFriendByUserID(this.uid, 1, 0, 0);
+        DataListItem item = btn.Parent as DataListItem;
+        int id = int.Parse(DataList1.DataKeys[item.ItemIndex].ToString());
+        ufbll.DelUserFriend(id);
+        List<M_UserFriendTable> listfriend = ufbll.GetUserFriendByUserID(uid, 1, 0, 0);
         GetUserFriend(listfriend);
     }
 
@@ -205,7 +205,7 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
     protected string ShowDivStr(string uid, string curid)
     {
         M_UserFriendTable m_ufTable = ufbll.GetUserFriendByID(Convert.ToInt32(curid));
-        string DIvStr = "<div class=title>从<font color=red>" + HttpUtility.HtmlEncode(m_ufTable.GroupName) + "</font>移入</div>";
+        string divStr = "<div class=title>从<font color=red>" + HttpUtility.HtmlEncode(m_ufTable.GroupName) + "</font>移入</div>";
 
         DataTable dt = ufbll.GetGroup(Convert.ToInt32(uid));
 
@@ -215,11 +215,11 @@ public partial class User_UserFriend_Default : System.Web.UI.Page
             {
                 if (dt.Rows[i]["ID"].ToString() != m_ufTable.GroupID.ToString())
                 {
-                    DIvStr = DIvStr + "<div class=menuitems><span style=padding-left:20px;cursor:hand; onclick=SpanClick(" + curid + "," + dt.Rows[i]["ID"] + ")>" + HttpUtility.HtmlEncode(dt.Rows[i]["GroupName"].ToString()) + "</span></div>";
+                    divStr = divStr + "<div class=menuitems><span style=padding-left:20px;cursor:hand; onclick=SpanClick(" + curid + "," + dt.Rows[i]["ID"] + ")>" + HttpUtility.HtmlEncode(dt.Rows[i]["GroupName"].ToString()) + "</span></div>";
                 }
             }
         }
-        return DIvStr;
+        return divStr;
     }
 
 

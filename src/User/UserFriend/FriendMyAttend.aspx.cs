@@ -102,32 +102,32 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
              DataList1.DataSource = pds;
              DataList1.DataBind();
              Allnum.Text = list.Count.ToString();
-             int totlecount = pds.PageCount;
-             int Nextpages = currentPage - 1;
-             int Downpages = currentPage + 1;
-             if (totlecount <= currentPage)
+             int pageCount = pds.PageCount;
+             int prevPage = currentPage - 1;
+             int nextPage = currentPage + 1;
+             if (pageCount <= currentPage)
              {
-                 Downpages = totlecount;
+                 nextPage = pageCount;
                  Downpage.Enabled = false;
              }
              else
                  Downpage.Enabled = true;
-             if (Nextpages <= 0)
+             if (prevPage <= 0)
              {
-                 Nextpages = 0;
+                 prevPage = 0;
                  Nextpage.Enabled = false;
              }
              else
                  Nextpage.Enabled = true;
              Toppage.Text = "<a href=?Currentpage=0>首页</a>";
-             Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
-             Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
-             Endpage.Text = "<a href=?Currentpage=" + totlecount.ToString() + ">尾页</a>";
+             Nextpage.Text = "<a href=?Currentpage=" + prevPage.ToString() + ">上一页</a>";
+             Downpage.Text = "<a href=?Currentpage=" + nextPage.ToString() + ">下一页</a>";
+             Endpage.Text = "<a href=?Currentpage=" + pageCount.ToString() + ">尾页</a>";
              Nowpage.Text = currentPage.ToString();
-             PageSize.Text = totlecount.ToString();
+             PageSize.Text = pageCount.ToString();
              pagess.Text = pds.PageSize.ToString();
              DropDownList1.Items.Clear();
-             for (int i = 1; i <= totlecount; i++)
+             for (int i = 1; i <= pageCount; i++)
              {
                  DropDownList1.Items.Add(i.ToString());
              }
@@ -175,11 +175,11 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
          protected void LinkButton2_Click(object sender, EventArgs e)
          {
              LinkButton btn = sender as LinkButton;
-             DataListItem gvr = btn.Parent as DataListItem;
-             int uid = int.Parse(DataList1.DataKeys[gvr.ItemIndex].ToString());
-             ufbll.DelUserFriend(uid);
+             DataListItem item = btn.Parent as DataListItem;
+             int id = int.Parse(DataList1.DataKeys[item.ItemIndex].ToString());
+             ufbll.DelUserFriend(id);
 
-       GetUserFriend(0, this.uid);
+       GetUserFriend(0, uid);
          }
 
          protected void DropDownList1_SelectedIndexChanged(object sender, EventArgs e)
@@ -227,32 +227,32 @@ public partial class User_UserFriend_FriendMyAttend : System.Web.UI.Page
      DataList1.DataSource = pds;
      DataList1.DataBind();
      Allnum.Text = list.Count.ToString();
-     int totlecount = pds.PageCount;
-     int Nextpages = currentPage - 1;
-     int Downpages = currentPage + 1;
-     if (totlecount <= currentPage)
+     int pageCount = pds.PageCount;
+     int prevPage = currentPage - 1;
+     int nextPage = currentPage + 1;
+     if (pageCount <= currentPage)
      {
-       Downpages = totlecount;
+       nextPage = pageCount;
        Downpage.Enabled = false;
      }
      else
        Downpage.Enabled = true;
-     if (Nextpages <= 0)
+     if (prevPage <= 0)
      {
-       Nextpages = 0;
+       prevPage = 0;
        Nextpage.Enabled = false;
      }
      else
        Nextpage.Enabled = true;
      Toppage.Text = "<a href=?Currentpage=0>首页</a>";
-     Nextpage.Text = "<a href=?Currentpage=" + Nextpages.ToString() + ">上一页</a>";
-     Downpage.Text = "<a href=?Currentpage=" + Downpages.ToString() + ">下一页</a>";
-     Endpage.Text = "<a href=?Currentpage=" + totlecount.ToString() + ">尾页</a>";
+     Nextpage.Text = "<a href=?Currentpage=" + prevPage.ToString() + ">上一页</a>";
+     Downpage.Text = "<a href=?Currentpage=" + nextPage.ToString() + ">下一页</a>";
+     Endpage.Text = "<a href=?Currentpage=" + pageCount.ToString() + ">尾页</a>";
      Nowpage.Text = currentPage.ToString();
-     PageSize.Text = totlecount.ToString();
+     PageSize.Text = pageCount.ToString();
      pagess.Text = pds.PageSize.ToString();
      DropDownList1.Items.Clear();
-     for (int i = 1; i <= totlecount; i++)
+     for (int i = 1; i <= pageCount; i++)
      {
        DropDownList1.Items.Add(i.ToString());
      }
